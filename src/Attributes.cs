@@ -1,0 +1,42 @@
+using System;
+using UnityEngine;
+
+#if UNITY_EDITOR
+using UnityEditor;
+
+[CustomPropertyDrawer(typeof(ArrayElementTitleAttribute))]
+public class ArrayElementTitleDrawer : PropertyDrawer
+{
+    protected virtual ArrayElementTitleAttribute propertyAttribute
+    {
+        get { return (ArrayElementTitleAttribute)attribute; }
+    }
+
+    public override void OnGUI(Rect position, SerializedProperty property, GUIContent label)
+    {
+        try
+        {
+            SerializedProperty titleProperty = property.serializedObject.FindProperty(propertyAttribute.Varname);
+
+            string newlabel = titleProperty.stringValue;
+            if (!string.IsNullOrEmpty(newlabel))
+                label.text = newlabel;
+        }
+        catch (Exception)
+        {
+
+        }
+        EditorGUI.PropertyField(position, property, label, true);
+    }
+}
+#endif
+
+public class ArrayElementTitleAttribute : PropertyAttribute
+{
+    public string Varname;
+
+    public ArrayElementTitleAttribute(string ElementTitleVar)
+    {
+        Varname = ElementTitleVar;
+    }
+}

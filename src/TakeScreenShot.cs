@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Has no members, so adding it to an object changes nothing.
+/// </summary>
+public class TakeScreenShot : MonoBehaviour
+{
+}
