@@ -1,4 +1,4 @@
-using Analytics;
+using static Analytics;
 using Helper;
 using IAP;
 using OfferWall;
@@ -47,11 +47,11 @@ public class MI_MenuOfferWall : MonoBehaviour, IMenu
             SubMenu[0].Menu.SetActive(true);
             SubMenu[0].Text.fontSize = 56;
 
-            if (prize.Type == PrizeForAds.PrizeType.DNA)
+            if (prize.Type == OfferWall.PrizeForAds.PrizeType.DNA)
             {
                 SubMenu[0].Text.text = prize.Count + " <sprite name=DNAIcon>";
             }
-            else if (prize.Type == PrizeForAds.PrizeType.LVLPoint)
+            else if (prize.Type == OfferWall.PrizeForAds.PrizeType.LVLPoint)
             {
                 SubMenu[0].Text.text = prize.Count + " <sprite name=LVLIcon>";
             }
@@ -71,11 +71,11 @@ public class MI_MenuOfferWall : MonoBehaviour, IMenu
             PrizeIAP prize = GetRandomPrizeIAP();
             SubMenu[1].Menu.SetActive(true);
 
-            if (prize.Type == PrizeIAP.PrizeType.DNA)
+            if (prize.Type == OfferWall.PrizeIAP.PrizeType.DNA)
             {
                 SubMenu[1].Text.text = prize.Count + " DNA";
             }
-            else if (prize.Type == PrizeIAP.PrizeType.LVLPoint)
+            else if (prize.Type == OfferWall.PrizeIAP.PrizeType.LVLPoint)
             {
                 SubMenu[1].Text.text = prize.Count + " LVL";
             }
@@ -176,15 +176,15 @@ public class MI_MenuOfferWall : MonoBehaviour, IMenu
         Player player = GameObject.FindGameObjectWithTag("Player").GetComponent<Player>();
         PrizeForAds temp = PrizeForAds[activeOfferWallIndex];
 
-        if (temp.Type == PrizeForAds.PrizeType.DNA)
+        if (temp.Type == OfferWall.PrizeForAds.PrizeType.DNA)
         {
             player.PlayerData.AddPlayerDNA(temp.Count);
         }
-        else if (temp.Type == PrizeForAds.PrizeType.LVLPoint)
+        else if (temp.Type == OfferWall.PrizeForAds.PrizeType.LVLPoint)
         {
             player.PlayerData.AddLVLPoints(temp.Count);
         }
-        else if (temp.Type == PrizeForAds.PrizeType.Lootbox2)
+        else if (temp.Type == OfferWall.PrizeForAds.PrizeType.Lootbox2)
         {
             player.LootboxData.Give(LootboxManager.eType.Type2);
         }

@@ -42,8 +42,8 @@ public class MI_MenuOpenChest : MI_MenuOpenLootbox
         AnimatorChest.AnimationResetToDefault();
         isHasWatchedAds = false;
 
-        // isCanOpenChest is only set here, never cleared in Show, so once granted it stays true
-        // until the component is reloaded.
+        // isCanOpenChest is not cleared in Show but in TapToChest, so a granted chest waits until
+        // it is opened and the next one needs the daily reward, the perk or an ad.
         if (DailyRewardController.Instance.CanRewardNow()) { 
             isCanOpenChest = true;
         }
@@ -157,6 +157,7 @@ public class MI_MenuOpenChest : MI_MenuOpenLootbox
         txtInformationText.gameObject.SetActive(false);
         DelegatesManager.OnPlayerOpenedBonusChest();
         isOpened = true;
+        isCanOpenChest = false;
     }
 
     void GeneratePrize()

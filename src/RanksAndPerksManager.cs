@@ -64,7 +64,7 @@ public class RanksAndPerksManager : MonoBehaviour
     {
         // A remote list shorter than MAX_COUNT_RANKS - 1 entries is ignored and the current steps
         // stay, so a short config never leaves a rank without a step count.
-        int[] NewStepsBetweenRanks = Helper.ReadDataFromStringToInt(RemoteSettings.GetString("Ranks_CompletedTaskToNextLevel"));
+        int[] NewStepsBetweenRanks = Helper.StringUtil.ReadDataFromStringToInt(RemoteSettings.GetString("Ranks_CompletedTaskToNextLevel"));
         if (NewStepsBetweenRanks.Length >= MAX_COUNT_RANKS - 1)
         { //да, у нас 6 шагов, 7 уровней
             StepsBetweenRanks = NewStepsBetweenRanks;

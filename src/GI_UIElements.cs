@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class GI_UIElements : MonoBehaviour
+{
+}

@@ -1,0 +1,8 @@
+public class GameMode
+{
+    public enum eGameMode
+    {
+        Deathmatch,
+        Survive
+    }
+}

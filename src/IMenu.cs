@@ -1,0 +1,5 @@
+public interface IMenu
+{
+    void Show();
+    void Hide();
+}

@@ -1,0 +1,7 @@
+namespace StandartPhysics
+{
+    public interface IAnimationController
+    {
+        void Move(float speed, bool isMoving);
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace StandartPhysics
+{
+    public interface IStandartPhysics
+    {
+        Transform GetTransform();
+        Rigidbody GetRigidbody();
+    }
+}

@@ -1,0 +1,136 @@
+// Stand-in of Unity's engine: Application, Debug, RemoteSettings (values from the host) and WWW.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Net.Http;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+    public enum RuntimePlatform
+    {
+        OSXPlayer = 1,
+        WindowsPlayer = 2,
+        IPhonePlayer = 8,
+        Android = 11,
+        LinuxPlayer = 13
+    }
+
+    public static class Application
+    {
+        // The setters are for the host only.
+        public static bool isEditor { get; set; }
+
+        public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
+
+        // Not Unity's: the URLs opened, for the host to read.
+        public static readonly List<string> OpenedURLs = new List<string>();
+
+        public static void OpenURL(string url)
+        {
+            OpenedURLs.Add(url);
+            Console.WriteLine("OpenURL: " + url);
+        }
+    }
+
+    public static class Debug
+    {
+        public static void Log(object message) => Console.WriteLine(message);
+    }
+
+    public static class RemoteSettings
+    {
+        static Dictionary<string, string> values = new Dictionary<string, string>();
+
+        public delegate void UpdatedEventHandler();
+
+        public static event UpdatedEventHandler Updated;
+
+        public static string GetString(string key, string defaultValue = "")
+        {
+            string value;
+            return values.TryGetValue(key, out value) ? value : defaultValue;
+        }
+
+        public static int GetInt(string key, int defaultValue = 0)
+        {
+            int value;
+            return int.TryParse(GetString(key, null), NumberStyles.Integer, CultureInfo.InvariantCulture, out value) ? value : defaultValue;
+        }
+
+        internal static void Apply(Dictionary<string, string> newValues)
+        {
+            values = newValues;
+            if (Updated != null)
+            {
+                Updated();
+            }
+        }
+
+        internal static void Clear()
+        {
+            values = new Dictionary<string, string>();
+            Updated = null;
+        }
+    }
+
+    // file:// URLs and plain paths are read at once; http(s) ones are fetched in the background.
+    public class WWW
+    {
+        static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
+        volatile bool done;
+        byte[] data;
+        string failure;
+        Texture2D loadedTexture;
+
+        public WWW(string url)
+        {
+            if (url.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || url.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
+            {
+                Task.Run(() => Load(() => http.GetByteArrayAsync(url).GetAwaiter().GetResult()));
+            }
+            else
+            {
+                Load(() => File.ReadAllBytes(url.StartsWith("file://", StringComparison.OrdinalIgnoreCase) ? Uri.UnescapeDataString(url.Substring(7)) : url));
+            }
+        }
+
+        public bool isDone => done;
+
+        public string error => done ? failure : null;
+
+        public byte[] bytes => done ? data : null;
+
+        // A Texture2D of the PNG's size (read from its IHDR chunk), or null when the load failed
+        // or the bytes are no PNG.
+        public Texture2D texture
+        {
+            get
+            {
+                byte[] png = bytes;
+                if (loadedTexture == null && png != null && png.Length >= 24 && png[0] == 0x89 && png[1] == 'P' && png[2] == 'N' && png[3] == 'G'
+                    && png[12] == 'I' && png[13] == 'H' && png[14] == 'D' && png[15] == 'R')
+                {
+                    loadedTexture = new Texture2D(BigEndian(png, 16), BigEndian(png, 20));
+                }
+                return loadedTexture;
+            }
+        }
+
+        void Load(Func<byte[]> read)
+        {
+            try
+            {
+                data = read();
+            }
+            catch (Exception e)
+            {
+                failure = e.Message;
+            }
+            done = true;
+        }
+
+        static int BigEndian(byte[] b, int i) => b[i] << 24 | b[i + 1] << 16 | b[i + 2] << 8 | b[i + 3];
+    }
+}
