@@ -87,7 +87,7 @@ namespace Example
             GameObject playerObject = new GameObject("Player");
             playerObject.tag = "Player";
             playerObject.AddComponent<Rigidbody>();
-            playerObject.AddComponent<BoxCollider>().size = Vector3.one;
+            playerObject.AddComponent<BoxCollider>();
             playerObject.AddComponent<Animator>().runtimeAnimatorController = Controller("Idle:Idle:1");
             playerObject.AddComponent<MainObject>();
             Player player = playerObject.AddComponent<Player>();

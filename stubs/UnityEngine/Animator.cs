@@ -161,8 +161,6 @@ namespace UnityEngine
         }
 
         public bool IsTag(string tag) => state != null && state.tag == tag;
-
-        public bool IsName(string name) => state != null && state.name == name;
     }
 
     public class RuntimeAnimatorController : Object

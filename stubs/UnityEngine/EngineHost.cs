@@ -117,6 +117,8 @@ namespace UnityEngine
             Application.OpenedURLs.Clear();
             SceneManager.LoadedScenes.Clear();
             UnityEngine.Analytics.Analytics.Events.Clear();
+            Firebase.Analytics.FirebaseAnalytics.Events.Clear();
+            Purchasing.UnityPurchasing.StandInPays = false;
             Random.Reseed();
         }
 

@@ -27,8 +27,6 @@ namespace UnityEngine
             this.z = z;
         }
 
-        public static Vector3 zero => new Vector3(0, 0, 0);
-
         public static Vector3 one => new Vector3(1, 1, 1);
 
         public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
@@ -140,12 +138,6 @@ namespace UnityEngine
         public static int RoundToInt(float f) => (int)Math.Round(f);
 
         public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
-
-        public static int Min(int a, int b) => a < b ? a : b;
-
-        public static float Min(float a, float b) => a < b ? a : b;
-
-        public static int Max(int a, int b) => a > b ? a : b;
 
         public static float Max(float a, float b) => a > b ? a : b;
 
