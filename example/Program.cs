@@ -97,7 +97,8 @@ namespace Example
             }
             if (method == null)
             {
-                if (args.Length > 0) throw new ArgumentException("no method " + name + " taking " + args.Length + " arguments");
+                if (args.Length > 0 || owner.GetType().GetMethods().Any(m => m.Name == name))
+                    throw new ArgumentException("no method " + name + " taking " + args.Length + " arguments");
                 return Format(Read(owner, name));
             }
             ParameterInfo[] parameters = method.GetParameters();
