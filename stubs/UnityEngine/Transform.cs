@@ -12,11 +12,7 @@ namespace UnityEngine
         public Vector3 localScale = Vector3.one;
         public Quaternion rotation = Quaternion.identity;
 
-        public Transform parent
-        {
-            get => parentTransform;
-            set => SetParent(value);
-        }
+        public Transform parent => parentTransform;
 
         public int childCount => children.Count;
 
@@ -43,7 +39,7 @@ namespace UnityEngine
 
         public Transform GetChild(int index) => children[index];
 
-        public void SetParent(Transform parent, bool worldPositionStays = true)
+        public void SetParent(Transform parent)
         {
             if (ReferenceEquals(parent, parentTransform))
             {
@@ -53,10 +49,7 @@ namespace UnityEngine
             Siblings.Remove(this);
             parentTransform = parent;
             Siblings.Add(this);
-            if (worldPositionStays)
-            {
-                position = world;
-            }
+            position = world;
             gameObject.RefreshTree();
         }
 
