@@ -12,7 +12,7 @@ namespace Tests
         {
             MI_Menu.Link.OpenChest.Show();
             Program.Wait(0.1f);
-            GameObject.Find("Chest").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            Tap("Chest");
             Program.Wait(2.5f);
 
             Assert.Equal(-1, PlayerPrefs.GetInt("LootboxPrize_Value"));

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Example;
 using UnityEngine;
 using Xunit;
@@ -21,6 +22,19 @@ namespace Tests
         protected static Player Player
         {
             get { return MI_Menu.Link.player; }
+        }
+
+        // The named object, active or not.
+        protected static GameObject Find(string name)
+        {
+            return EngineHost.Objects.First(o => o.name == name);
+        }
+
+        // A player's tap on the named button, and the frame after it.
+        protected static void Tap(string name)
+        {
+            Find(name).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            EngineHost.Frame(1f / 60);
         }
 
         static string FindRemoteSettings()
