@@ -214,12 +214,11 @@ public class MI_MenuOpenLootbox : MonoBehaviour, IMenu
         // the next manual tap.
         AnimatorActionObject.animator.speed = 3.5f;
 
-        isAutoOpen = true;
-
         int nextLootbox = data.GetNextLootbox(OpenLootboxType);
 
         if (nextLootbox != -1)
         {
+            isAutoOpen = true;
             data.Open((LootboxManager.eType)nextLootbox);
             SetLootboxMesh(nextLootbox);
 
@@ -384,6 +383,7 @@ public class MI_MenuOpenLootbox : MonoBehaviour, IMenu
 
                 if (nextLootbox == -1)
                 {
+                    isLootBoxHadCards = false;
                     HideLootbox();
                     isAutoOpen = false;
                     return;
@@ -425,6 +425,7 @@ public class MI_MenuOpenLootbox : MonoBehaviour, IMenu
         if (isAutoOpen)
         {
             OnPrizeCardStartHide();
+            isLootboxShowedCard = false;
         }
     }
 

@@ -9,13 +9,23 @@ using Xunit;
 
 namespace Tests
 {
-    // Each test starts from a fresh engine with the example's scene built and its first frame run.
+    // Each test starts from a fresh engine with the example's scene built and its first frame run,
+    // in the repository's folder as the example runs.
     public abstract class GameTest
     {
         protected GameTest()
         {
             EngineHost.Reset();
-            GameScene.Build(FindRemoteSettings());
+            StartGame();
+        }
+
+        protected static void StartGame()
+        {
+            string dir = AppContext.BaseDirectory;
+            while (!File.Exists(Path.Combine(dir, "example", "remote.txt")))
+                dir = Path.GetDirectoryName(dir);
+            Directory.SetCurrentDirectory(dir);
+            GameScene.Build("example/remote.txt");
             EngineHost.Frame(1f / 60);
         }
 
@@ -35,14 +45,6 @@ namespace Tests
         {
             Find(name).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
             EngineHost.Frame(1f / 60);
-        }
-
-        static string FindRemoteSettings()
-        {
-            string dir = AppContext.BaseDirectory;
-            while (!File.Exists(Path.Combine(dir, "example", "remote.txt")))
-                dir = Path.GetDirectoryName(dir);
-            return Path.Combine(dir, "example", "remote.txt");
         }
     }
 }
