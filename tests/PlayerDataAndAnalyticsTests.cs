@@ -57,7 +57,7 @@ namespace Tests
             Assert.Equal(0, PlayerPrefs.GetInt("CountLootbox_0"));
 
             VersionControl.Version = VersionControl.eVersion.Premium;
-            try { new PlayerDataAndAnalyticsTests(); }
+            try { EngineHost.Reset(); StartGame(); }
             finally { VersionControl.Version = VersionControl.eVersion.Free; }
             Assert.Equal(2000, Player.PlayerData.GetPlayerDNA());
             Assert.Equal(2, Player.PlayerData.GetPlayerLVLPoints());
