@@ -16,9 +16,11 @@ public class ArrayElementTitleDrawer : PropertyDrawer
     {
         try
         {
-            SerializedProperty titleProperty = property.serializedObject.FindProperty(propertyAttribute.Varname);
+            SerializedProperty titleProperty = property.FindPropertyRelative(propertyAttribute.Varname);
 
-            string newlabel = titleProperty.stringValue;
+            string newlabel = titleProperty.propertyType == SerializedPropertyType.Enum
+                ? titleProperty.enumDisplayNames[titleProperty.enumValueIndex]
+                : titleProperty.stringValue;
             if (!string.IsNullOrEmpty(newlabel))
                 label.text = newlabel;
         }
@@ -27,6 +29,11 @@ public class ArrayElementTitleDrawer : PropertyDrawer
 
         }
         EditorGUI.PropertyField(position, property, label, true);
+    }
+
+    public override float GetPropertyHeight(SerializedProperty property, GUIContent label)
+    {
+        return EditorGUI.GetPropertyHeight(property, label, true);
     }
 }
 #endif
