@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using Example;
 using StandartPhysics;
 using UnityEngine;
@@ -176,7 +175,7 @@ namespace Tests
             Application.isEditor = true;
             new GameObject("Start").AddComponent<EditorStartSceneController>();
             Assert.Equal(new[] { 0 }, SceneManager.LoadedScenes);
-            Thread.Sleep(4000);
+            Program.Wait(4);
             new GameObject("Late").AddComponent<EditorStartSceneController>();
             Assert.Single(SceneManager.LoadedScenes);
         }

@@ -142,8 +142,8 @@ namespace Tests
             iap.BuyProductID(InAppManager.pMoney5000);
             Assert.Equal(5000, Player.PlayerData.GetPlayerDNA());
 
-            // Once the guard's time has passed, a buy goes through again; an unknown id is skipped.
-            PlayerPrefs.SetFloat("Pur_DoubleClick", Time.realtimeSinceStartup);
+            // Two seconds of play later, a buy goes through again; an unknown id is skipped.
+            Example.Program.Wait(2);
             iap.BuyProductID(InAppManager.pMoney5000);
             Assert.Equal(10000, Player.PlayerData.GetPlayerDNA());
             Buy("pur_unknown");

@@ -179,7 +179,8 @@ namespace UnityEngine
 
         public static float time { get; internal set; }
 
-        public static float realtimeSinceStartup => (float)clock.Elapsed.TotalSeconds;
+        // The host runs game time faster than the wall clock, so real time counts both.
+        public static float realtimeSinceStartup => (float)clock.Elapsed.TotalSeconds + time;
 
         internal static void Reset()
         {
