@@ -174,6 +174,14 @@ namespace Example
             Button("OpenAllLootboxesButton", parent, lootboxMenu.ClickOnOpenAllLootboxes);
             Button("LootboxToStoreButton", parent, () => lootboxMenu.ClickOnCloseMenu(0));
             Button("LootboxToAchievementsButton", parent, () => lootboxMenu.ClickOnCloseMenu(1));
+            foreach (LootboxManager.eType type in Enum.GetValues(typeof(LootboxManager.eType)))
+            {
+                Button("Lootbox" + type + "Button", parent, () =>
+                {
+                    lootboxMenu.SetOpenLootboxType((int)type);
+                    lootboxMenu.UpdateLootboxMesh();
+                });
+            }
 
             MI_LooboxInfoDialog dialog = Add<MI_LooboxInfoDialog>("LootboxInfoDialog", parent);
             Button("InfoDialogConfirm", dialog.transform, dialog.ClickOnConfirm);
