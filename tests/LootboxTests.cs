@@ -125,6 +125,18 @@ namespace Tests
         }
 
         [Fact]
+        public void TypeButtonsChooseTheBoxShownAndOpened()
+        {
+            Player.LootboxData.Give(LootboxManager.eType.Type3);
+            ShowMenu(0, 1);
+            Tap("LootboxType3Button");
+            Assert.Equal("Lootbox3", Menu.meshActionObject.sharedMesh.name);
+            Tap("OpenLootboxButton");
+            Assert.Equal(0, PlayerPrefs.GetInt("CountLootbox_2"));
+            Assert.Equal(1, PlayerPrefs.GetInt("CountLootbox_0"));
+        }
+
+        [Fact]
         public void OpenAllCancelledOpensNothing()
         {
             ShowMenu(0, 1);
