@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Game;
 using IAP;
 using OfferWall;
@@ -77,7 +78,9 @@ namespace Example
                 Task(RoundTasksManager.eTask.Task11, "Jump %value% times from the highest point of the blue bridge")
             };
 
-            Add<AchievementsManager>("AchievementsManager").Achievements = new[]
+            BuildNotification();
+            AchievementsManager achievementsManager = Add<AchievementsManager>("AchievementsManager");
+            achievementsManager.Achievements = new[]
             {
                 Achievement(global::Achievement.eType.OpenedBonusChest, "Treasure hunter", "Open %value% bonus chests", 500, 1, 5, 20),
                 Achievement(global::Achievement.eType.CompletedTask, "Task master", "Complete %value% round tasks", 300, 1, 10, 50),
@@ -103,12 +106,11 @@ namespace Example
             MI_Menu menu = Add<MI_Menu>("MI_Menu");
             menu.player = player;
             menu.Store = BuildStore();
-            menu.Achievements = BuildAchievements();
+            menu.Achievements = BuildAchievements(achievementsManager.Achievements);
             menu.OpenLootbox = BuildOpenLootbox();
             menu.OpenChest = BuildOpenChest();
             BuildMainMenu(BuildOfferWall(inApp));
             BuildRecommendation();
-            BuildNotification();
             BuildLootboxReceived();
             BuildDebugImpro();
         }
@@ -123,15 +125,24 @@ namespace Example
             return store;
         }
 
-        static MI_MenuAchievements BuildAchievements()
+        static MI_MenuAchievements BuildAchievements(Achievement[] data)
         {
             MI_MenuAchievements achievements = Add<MI_MenuAchievements>("Achievements");
-            foreach (Achievement.eType type in Enum.GetValues(typeof(Achievement.eType)))
+            achievements.Items = Array.ConvertAll(data, achievement =>
             {
-                UIAchievementsItem item = Add<UIAchievementsItem>("Achievement" + type, achievements.transform);
-                item.AchievType = type;
-                Button("GrabBonus" + type, item.transform, item.GrabBonus);
-            }
+                string name = "Achievement" + achievement.Type;
+                UIAchievementsItem item = Add<UIAchievementsItem>(name, achievements.transform);
+                item.AchievType = achievement.Type;
+                item.txtName = Add<Text>(name + "Name", item.transform);
+                item.txtDescription = Add<Text>(name + "Description", item.transform);
+                item.imgIcon = Add<Image>(name + "Icon", item.transform);
+                item.imgProgressItems = new List<Image>();
+                for (int i = 0; i < achievement.Goals.Length; i++)
+                    item.imgProgressItems.Add(Add<Image>(name + "Progress" + i, item.transform));
+                item.txtPickUp = Add<Text>(name + "PickUp", item.transform);
+                Button("GrabBonus" + achievement.Type, item.transform, item.GrabBonus);
+                return item;
+            });
             achievements.gameObject.SetActive(false);
             return achievements;
         }

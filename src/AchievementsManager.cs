@@ -51,7 +51,7 @@ public class AchievementsManager : MonoBehaviour
     public void GrabAchievementBonus(Achievement.eType type)
     {
         int reachedLevels = GetCountReachedLevels(type);
-        int paidLevels = PlayerPrefs.GetInt("Achievement_PaidLevels_" + type);
+        int paidLevels = GetCountPaidLevels(type);
         if (reachedLevels <= paidLevels)
         {
             return;
@@ -61,12 +61,17 @@ public class AchievementsManager : MonoBehaviour
         MI_Menu.Link.player.PlayerData.AddPlayerDNA(GetAchievement(type).BonusDNA * (reachedLevels - paidLevels));
     }
 
-    private Achievement GetAchievement(Achievement.eType type)
+    public Achievement GetAchievement(Achievement.eType type)
     {
         return Array.Find(Achievements, x => x.Type == type);
     }
 
-    private int GetCountReachedLevels(Achievement.eType type)
+    public int GetCountPaidLevels(Achievement.eType type)
+    {
+        return PlayerPrefs.GetInt("Achievement_PaidLevels_" + type);
+    }
+
+    public int GetCountReachedLevels(Achievement.eType type)
     {
         int progress = PlayerPrefs.GetInt("Achievement_Progress_" + type);
         int[] goals = GetAchievement(type).Goals;

@@ -23,9 +23,11 @@ public class BonusChestManager : MonoBehaviour
         {
             if (DailyRewardController.Instance.CanRewardNow())
             {
+                SetVisualChestStatus(false);
                 textChestTimer.gameObject.SetActive(false);
                 return;
             }
+            SetVisualChestStatus(true);
             TimeSpan t = DailyRewardController.Instance.TimeUntilReward;
             textChestTimer.gameObject.SetActive(true);
             textChestTimer.text = string.Format("{0:00}:{1:00}:{2:00}", t.Hours, t.Minutes, t.Seconds);

@@ -2,9 +2,15 @@ using UnityEngine;
 
 public class MI_MenuAchievements : MonoBehaviour, IMenu
 {
+    public UIAchievementsItem[] Items;
+
     public void Show()
     {
         gameObject.SetActive(true);
+        foreach (UIAchievementsItem item in Items)
+        {
+            item.UpdateItem();
+        }
     }
 
     public void Hide()

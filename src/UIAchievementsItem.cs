@@ -26,5 +26,26 @@ public class UIAchievementsItem : MonoBehaviour
 	public void GrabBonus()
 	{
 		AchievementsManager.Link.GrabAchievementBonus(AchievType);
+		UpdateItem();
+	}
+
+	/// <summary>
+	/// Shows the first goal not yet reached (the last once all are), the goals reached and whether
+	/// their bonus waits to be grabbed.
+	/// </summary>
+	public void UpdateItem()
+	{
+		AchievementsManager manager = AchievementsManager.Link;
+		int reachedLevels = manager.GetCountReachedLevels(AchievType);
+		int countLevels = manager.GetAchievement(AchievType).Goals.Length;
+
+		txtName.text = manager.GetName(AchievType);
+		txtDescription.text = manager.GetDescription(AchievType, Mathf.Clamp(reachedLevels, 0, countLevels - 1));
+		imgIcon.sprite = manager.GetIcon(AchievType);
+		for (int i = 0; i < imgProgressItems.Count; i++)
+		{
+			imgProgressItems[i].gameObject.SetActive(i < reachedLevels);
+		}
+		txtPickUp.gameObject.SetActive(reachedLevels > manager.GetCountPaidLevels(AchievType));
 	}
 }

@@ -147,16 +147,17 @@ namespace Tests
         [Fact]
         public void TheMainMenuChestCountsDownWhileNoRewardIsDue()
         {
+            Animator chest = Find("MainMenuChest").GetComponent<Animator>();
             Assert.False(Active("ChestTimer"));
             DailyRewardController.Instance.ResetNextRewardTime();
             EngineHost.Frame(1f / 60);
             Assert.True(Active("ChestTimer"));
             Assert.StartsWith("23:59:5", Text("ChestTimer"));
+            Assert.True(chest.GetBool("IsOpened"));
 
-            BonusChestManager.Link.SetVisualChestStatus(true);
-            Assert.True(Find("MainMenuChest").GetComponent<Animator>().GetBool("IsOpened"));
-            BonusChestManager.Link.SetVisualChestStatus(false);
-            Assert.False(Find("MainMenuChest").GetComponent<Animator>().GetBool("IsOpened"));
+            PlayerPrefs.DeleteKey("DailyReward_NextTime");
+            EngineHost.Frame(1f / 60);
+            Assert.False(chest.GetBool("IsOpened"));
         }
     }
 }

@@ -20,6 +20,15 @@ namespace Tests
             return Find("NotificationName").GetComponent<Text>().text + "|" + Find("NotificationDescription").GetComponent<Text>().text;
         }
 
+        // An achievements row: name, description, icon, its first two goals reached and its pick-up shown.
+        static string Row(string type)
+        {
+            string name = "Achievement" + type;
+            return Find(name + "Name").GetComponent<Text>().text + "|" + Find(name + "Description").GetComponent<Text>().text + "|"
+                + Find(name + "Icon").GetComponent<Image>().sprite.name + "|"
+                + Find(name + "Progress0").activeSelf + "|" + Find(name + "Progress1").activeSelf + "|" + Find(name + "PickUp").activeSelf;
+        }
+
         static void CompleteAll()
         {
             foreach (ActualTask task in Tasks.ActualTasks.ToArray())
@@ -46,6 +55,10 @@ namespace Tests
             Assert.Equal(task.MaxValue, task.Value);
             Assert.Equal(1, PlayerPrefs.GetInt("Achievement_Progress_CompletedTask"));
             Assert.False(Tasks.IsCompletedAllTasks());
+
+            // The achievement waits behind the task's notice.
+            Program.Wait(4.5f);
+            Assert.Equal("Task master|Complete 1 round tasks", Notice());
         }
 
         [Fact]
@@ -176,11 +189,14 @@ namespace Tests
             Assert.Equal("Treasure hunter|Open 1 bonus chests", Notice());
 
             MI_Menu.Link.Achievements.Show();
+            Assert.Equal("Treasure hunter|Open 5 bonus chests|AchievementOpenedBonusChest|True|False|True", Row("OpenedBonusChest"));
+            Assert.Equal("Supporter|Make purchases worth 1|AchievementBoughtInAppPurchase|False|False|False", Row("BoughtInAppPurchase"));
             int dna = Player.PlayerData.GetPlayerDNA();
             Tap("GrabBonusOpenedBonusChest");
             Tap("GrabBonusOpenedBonusChest");
             Tap("GrabBonusCompletedTask");
             Assert.Equal(dna + 500, Player.PlayerData.GetPlayerDNA());
+            Assert.False(Find("AchievementOpenedBonusChestPickUp").activeSelf);
         }
 
         [Fact]
