@@ -40,12 +40,24 @@ public class RecommendationMenu : MonoBehaviour
     {
         WWW www = new WWW(_WindowSprite);
         yield return www;
-        // If the download fails, the previous sprite is kept and only the text is applied.
-        if (www.texture != null)
+        // If the download fails or gives no image, the previous sprite is kept and only the text
+        // is applied.
+        Texture2D texture = new Texture2D(2, 2);
+        if (texture.LoadImage(www.bytes))
         {
-            _loadedSprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0, 0));
+            _loadedSprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
         }
+        else
+        {
+            Destroy(texture);
+        }
+        www.Dispose();
         ApplyNewData();
+    }
+
+    private void OnDestroy()
+    {
+        RemoteSettings.Updated -= HandleRemoteUpdate;
     }
 
     void HandleRemoteUpdate()

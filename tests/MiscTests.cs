@@ -85,6 +85,12 @@ namespace Tests
             Assert.False(Find("StoreMonster").activeSelf);
             Assert.Equal("Do you like this game?\nThen try our next one!", Find("RecommendationText").GetComponent<Text>().text);
             Assert.Equal(64, Find("RecommendationIcon").GetComponent<Image>().sprite.texture.width);
+            // A remote sprite that is no image keeps the one loaded.
+            string remote = Path.GetTempFileName();
+            File.WriteAllText(remote, "Recommendation_Sprite=README.md");
+            EngineHost.LoadRemoteSettings(remote);
+            Program.Wait(1f / 60);
+            Assert.Equal(64, Find("RecommendationIcon").GetComponent<Image>().sprite.texture.width);
 
             Tap("RecommendationCancel");
             Assert.Equal(0, group.alpha);
@@ -133,6 +139,10 @@ namespace Tests
             motion.Move(new MoveParams(Player, new Vector3(0, 0, 0), 1, 2, Player));
             Assert.InRange(Player.transform.eulerAngles.y, turned + 1, 89);
             Assert.False(animator.GetBool("IsMoving") || animator.speed != 1);
+            // Without a rigidbody it still animates.
+            UnityEngine.Object.DestroyImmediate(Player.GetComponent<Rigidbody>());
+            motion.Move(new MoveParams(Player, new Vector3(0, 0, 1), 1, 2, Player));
+            Assert.True(animator.GetBool("IsMoving"));
         }
 
         [Fact]

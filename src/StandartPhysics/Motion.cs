@@ -65,7 +65,8 @@ namespace StandartPhysics
             if (dirX != 0 || dirZ != 0) rotY = Mathf.Atan2(dirZ, dirX)*Mathf.Rad2Deg - 90;
             else _oldTurnAngle = rotY;
 
-            physicsController.GetRigidbody().MoveRotation(Quaternion.Lerp(physicsController.GetTransform().rotation, Quaternion.Euler(0,rotY,0), Time.deltaTime*4*speedMul));
+            if (physicsController.GetRigidbody() != null)
+                physicsController.GetRigidbody().MoveRotation(Quaternion.Lerp(physicsController.GetTransform().rotation, Quaternion.Euler(0,rotY,0), Time.deltaTime*4*speedMul));
             _oldTurnAngle = rotY;
         }
     }

@@ -76,13 +76,12 @@ namespace UnityEngine
     }
 
     // file:// URLs and plain paths are read at once; http(s) ones are fetched in the background.
-    public class WWW
+    public class WWW : IDisposable
     {
         static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
         volatile bool done;
         byte[] data;
         string failure;
-        Texture2D loadedTexture;
 
         public WWW(string url)
         {
@@ -102,20 +101,9 @@ namespace UnityEngine
 
         public byte[] bytes => done ? data : null;
 
-        // A Texture2D of the PNG's size (read from its IHDR chunk), or null when the load failed
-        // or the bytes are no PNG.
-        public Texture2D texture
+        public void Dispose()
         {
-            get
-            {
-                byte[] png = bytes;
-                if (loadedTexture == null && png != null && png.Length >= 24 && png[0] == 0x89 && png[1] == 'P' && png[2] == 'N' && png[3] == 'G'
-                    && png[12] == 'I' && png[13] == 'H' && png[14] == 'D' && png[15] == 'R')
-                {
-                    loadedTexture = new Texture2D(BigEndian(png, 16), BigEndian(png, 20));
-                }
-                return loadedTexture;
-            }
+            data = null;
         }
 
         void Load(Func<byte[]> read)
@@ -130,7 +118,5 @@ namespace UnityEngine
             }
             done = true;
         }
-
-        static int BigEndian(byte[] b, int i) => b[i] << 24 | b[i + 1] << 16 | b[i + 2] << 8 | b[i + 3];
     }
 }

@@ -20,9 +20,27 @@ namespace UnityEngine
             this.height = height;
         }
 
-        public int width { get; }
+        public int width { get; internal set; }
 
-        public int height { get; }
+        public int height { get; internal set; }
+    }
+
+    public static class ImageConversion
+    {
+        // Takes the PNG's size from its IHDR chunk; false when the bytes are no PNG.
+        public static bool LoadImage(this Texture2D tex, byte[] data)
+        {
+            if (data == null || data.Length < 24 || data[0] != 0x89 || data[1] != 'P' || data[2] != 'N' || data[3] != 'G'
+                || data[12] != 'I' || data[13] != 'H' || data[14] != 'D' || data[15] != 'R')
+            {
+                return false;
+            }
+            tex.width = BigEndian(data, 16);
+            tex.height = BigEndian(data, 20);
+            return true;
+        }
+
+        static int BigEndian(byte[] b, int i) => b[i] << 24 | b[i + 1] << 16 | b[i + 2] << 8 | b[i + 3];
     }
 
     public class Sprite : Object

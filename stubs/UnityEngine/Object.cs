@@ -32,6 +32,8 @@ namespace UnityEngine
 
         public override int GetHashCode() => base.GetHashCode();
 
+        public static void Destroy(Object obj) => DestroyImmediate(obj);
+
         public static void DestroyImmediate(Object obj)
         {
             if (obj == null || obj.dying)
