@@ -89,6 +89,7 @@ namespace Tests
             string remote = Path.GetTempFileName();
             File.WriteAllText(remote, "Recommendation_Sprite=README.md");
             EngineHost.LoadRemoteSettings(remote);
+            File.Delete(remote);
             Program.Wait(1f / 60);
             Assert.Equal(64, Find("RecommendationIcon").GetComponent<Image>().sprite.texture.width);
 
