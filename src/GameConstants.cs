@@ -22,7 +22,7 @@ public class GameConstants : MonoBehaviour
     public static float DistanceToEnemyFindFood = 8;
     public static float DistanceToEnemyPursuitEnemy_LevelCoef = 0.15f;
 
-    public static int DistanceEnemySpawnКRegardingPlayer = 7;
+    public static int DistanceEnemySpawnRegardingPlayer = 7;
 
     //параметры бафов
     public static float defaultReloadBuffDuration = 30.0f;

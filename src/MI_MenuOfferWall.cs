@@ -107,14 +107,14 @@ public class MI_MenuOfferWall : MonoBehaviour, IMenu
         PrizeForAds temp = new PrizeForAds();
 
         // Every prize gets the same weight of 10, so each entry is equally likely.
-        List<int> chanсesArray = new List<int>();
+        List<int> chancesArray = new List<int>();
 
         for (int i = 0; i < PrizeForAds.Length; i++)
         {
-            chanсesArray.Add(10);
+            chancesArray.Add(10);
         }
 
-        int randomElementIndex = RandomDistrib.GetRandomElementIndex(chanсesArray);
+        int randomElementIndex = RandomDistrib.GetRandomElementIndex(chancesArray);
 
         temp = PrizeForAds[randomElementIndex];
         // The index is stored in ID so the reward callback can find the same entry in PrizeForAds
@@ -128,14 +128,14 @@ public class MI_MenuOfferWall : MonoBehaviour, IMenu
     {
         PrizeIAP temp = new PrizeIAP();
 
-        List<int> chanсesArray = new List<int>();
+        List<int> chancesArray = new List<int>();
 
         for (int i = 0; i < PrizeIAP.Length; i++)
         {
-            chanсesArray.Add(10);
+            chancesArray.Add(10);
         }
 
-        int randomElementIndex = RandomDistrib.GetRandomElementIndex(chanсesArray);
+        int randomElementIndex = RandomDistrib.GetRandomElementIndex(chancesArray);
 
         temp = PrizeIAP[randomElementIndex];
         temp.ID = randomElementIndex;
