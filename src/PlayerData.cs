@@ -197,18 +197,18 @@ public class PlayerData
         return PlayerPrefs.GetInt("Data_MoneyLVL");
     }
 
-    public void SetPlayerLVLPoints(int newDNA)
+    public void SetPlayerLVLPoints(int newLVLPoints)
     {
-        PlayerPrefs.SetInt("Data_MoneyLVL", newDNA);
+        PlayerPrefs.SetInt("Data_MoneyLVL", newLVLPoints);
         if (GameInterfaceDelegates.OnLVLUpdated != null)
             GameInterfaceDelegates.OnLVLUpdated();
     }
 
-    public void AddLVLPoints(int addDNA)
+    public void AddLVLPoints(int addLVLPoints)
     {
         // Read-modify-write with no clamp. A negative amount subtracts, and nothing stops the
         // total going below zero.
-        SetPlayerLVLPoints(PlayerPrefs.GetInt("Data_MoneyLVL") + addDNA);
+        SetPlayerLVLPoints(PlayerPrefs.GetInt("Data_MoneyLVL") + addLVLPoints);
     }
 
     /// <summary>

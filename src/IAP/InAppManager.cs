@@ -277,11 +277,11 @@ namespace IAP
             {
                 if (String.Equals(args.purchasedProduct.definition.id, pSkinSet[i,0], StringComparison.Ordinal))
                 {
-                    int giveDNA = 1;
-                    Int32.TryParse(pSkinSet[i,2], out giveDNA);
+                    int weight = 1;
+                    Int32.TryParse(pSkinSet[i,2], out weight);
                     MI_Menu.Link.Store.subInAppPurchases.GiveIAPSet(i);
 
-                    DelegatesManager.OnPlayerBoughtInAppPurchase(giveDNA);
+                    DelegatesManager.OnPlayerBoughtInAppPurchase(weight);
                 }
             }
             // StarterPack
@@ -289,11 +289,11 @@ namespace IAP
             {
                 if (String.Equals(args.purchasedProduct.definition.id, pStarterPack[i,0], StringComparison.Ordinal))
                 {
-                    int giveDNA = 1;
-                    Int32.TryParse(pStarterPack[i,2], out giveDNA);
+                    int weight = 1;
+                    Int32.TryParse(pStarterPack[i,2], out weight);
                     MI_Menu.Link.Store.subInAppPurchases.GiveIAPStarterPack(i);
 
-                    DelegatesManager.OnPlayerBoughtInAppPurchase(giveDNA);
+                    DelegatesManager.OnPlayerBoughtInAppPurchase(weight);
                 }
             }
 
