@@ -104,7 +104,7 @@ public class MI_MenuOfferWall : MonoBehaviour, IMenu
 
     private PrizeForAds GetRandomPrizeForAds()
     {
-        PrizeForAds temp = new PrizeForAds();
+        PrizeForAds temp;
 
         // Every prize gets the same weight of 10, so each entry is equally likely.
         List<int> chancesArray = new List<int>();
@@ -126,7 +126,7 @@ public class MI_MenuOfferWall : MonoBehaviour, IMenu
 
     private PrizeIAP GetRandomPrizeIAP()
     {
-        PrizeIAP temp = new PrizeIAP();
+        PrizeIAP temp;
 
         List<int> chancesArray = new List<int>();
 

@@ -175,7 +175,7 @@ public class MI_MenuOpenChest : MI_MenuOpenLootbox
         {
             PlayerPrefs.SetInt("LootboxPrize_Type", (int)LootboxManager.ePrizeType.DNA);
             // DNA amount is 1000..1999, since the int upper bound is exclusive.
-            PlayerPrefs.SetInt("LootboxPrize_Value", Random.Range(1000, (int)2000));
+            PlayerPrefs.SetInt("LootboxPrize_Value", Random.Range(1000, 2000));
         }
         else if (chance < 90)
         {

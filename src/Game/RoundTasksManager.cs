@@ -39,7 +39,8 @@ namespace Game
             spiky_ball = 3,
             curse = 4,
         }
-        private Player _player; public List<ActualTask> ActualTasks = new List<ActualTask>();
+        private Player _player;
+        public List<ActualTask> ActualTasks = new List<ActualTask>();
 
         private void Awake() 
         {
@@ -60,11 +61,6 @@ namespace Game
         public void GiveNewTasks()
         {
             if (_player == null) _player = GameObject.FindGameObjectWithTag("Player").GetComponent<Player>();
-            int countGotTasks = 0;
-            for (int i=0; i<ActualTasks.Count; i++)
-            {
-                if (ActualTasks[i].isCompleted) countGotTasks++;
-            }
             if (ActualTasks.Count < 1 || IsCompletedAllTasks())
             {
                 if (_player.Ranks.GetRank() == 0) 
@@ -124,19 +120,19 @@ namespace Game
         }
         private void GiveTask(eTask task)
         {
-            Player player = _player; if (player == null) return;
+            if (_player == null) return;
             int maxValue = 1;
             switch (task)
             {
-                case eTask.Task1: maxValue = 2 + (player.Level / 10); break; 
-                case eTask.Task2: maxValue = 20 + (player.Level); break; 
-                case eTask.Task3: maxValue = 2 + (player.Level / 20); break; 
-                case eTask.Task4: maxValue = 2 + (player.Level / 20); break; 
-                case eTask.Task5: maxValue = 5 + (player.Level / 5); break; 
-                case eTask.Task6: maxValue = 20 + (player.Level); break; 
-                case eTask.Task7: maxValue = Mathf.RoundToInt(player.GetMaxHealth() * (1.5f + (player.Level / 100f))); break; 
+                case eTask.Task1: maxValue = 2 + (_player.Level / 10); break; 
+                case eTask.Task2: maxValue = 20 + (_player.Level); break; 
+                case eTask.Task3: maxValue = 2 + (_player.Level / 20); break; 
+                case eTask.Task4: maxValue = 2 + (_player.Level / 20); break; 
+                case eTask.Task5: maxValue = 5 + (_player.Level / 5); break; 
+                case eTask.Task6: maxValue = 20 + (_player.Level); break; 
+                case eTask.Task7: maxValue = Mathf.RoundToInt(_player.GetMaxHealth() * (1.5f + (_player.Level / 100f))); break; 
                 case eTask.Task8: maxValue = UnityEngine.Random.Range(1, EnumUtil.GetCountEnumElements<eDeathFrom>()+1); break; 
-                case eTask.Task9: maxValue = Mathf.RoundToInt(player.GetMaxHealth() * (2f + (player.Level / 100f))); break; 
+                case eTask.Task9: maxValue = Mathf.RoundToInt(_player.GetMaxHealth() * (2f + (_player.Level / 100f))); break; 
                 case eTask.Task10: maxValue = 1; break;
                 case eTask.Task11: maxValue = 2; PlayerPrefs.DeleteKey("TaskTraveledDist"); break;
             }

@@ -57,8 +57,6 @@ namespace IAP
             PlayerPrefs.DeleteKey("Pur_DoubleClick");
         }
 
-        private static Action<bool> df;
-
         public void InitializePurchasing() 
         {
            // If we have already connected to Purchasing ...
