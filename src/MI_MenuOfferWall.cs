@@ -1,4 +1,3 @@
-using static Analytics;
 using Helper;
 using IAP;
 using OfferWall;
@@ -32,8 +31,8 @@ public class MI_MenuOfferWall : MonoBehaviour, IMenu
     /// </summary>
     public void Show()
     {
-        // Counts an offer wall view through Link before any sub-menu is built.
-        Link.ShowOfferWall();
+        // Counts an offer wall view through Analytics before any sub-menu is built.
+        Analytics.Link.ShowOfferWall();
 
         gameObject.SetActive(true);
         SubMenu[0].Menu.SetActive(false);
@@ -145,7 +144,7 @@ public class MI_MenuOfferWall : MonoBehaviour, IMenu
 
     public void OnClickGetPrize(int prizeID)
     {
-        Link.ClickOfferWall(0);
+        Analytics.Link.ClickOfferWall(0);
         // The chosen index is kept in PlayerPrefs because the rewarded video finishes
         // asynchronously and adsRewardPrize reads it back from there.
         PlayerPrefs.SetInt("OfferWall_Prize", prizeID);
@@ -192,7 +191,7 @@ public class MI_MenuOfferWall : MonoBehaviour, IMenu
 
     public void OnClickBuyPrize(string identifier)
     {
-        Link.ClickOfferWall(1);
+        Analytics.Link.ClickOfferWall(1);
 
         IAPManager.BuyProductID(identifier);
     }
